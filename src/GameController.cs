@@ -49,7 +49,7 @@ public class GameController : MonoBehaviour
 
         for (int i = 0; i < 4; i++)
         {
-            AIPlayer newAiPlayer = Instantiate (aiPlayerPrefab) as AIPlayer;
+            AIPlayer newAiPlayer = Instantiate (aiPlayerPrefab);
             newAiPlayer.init (colorList [i + 1], i + 1);
             newAiPlayer.transform.position = getRandomPositionOnMap ();
             newAiPlayer.gameObject.SetActive (true);
@@ -130,7 +130,7 @@ public class GameController : MonoBehaviour
 
     Ball generateNewBall ()
     {
-        Ball nb = Instantiate (ballPrefab) as Ball;
+        Ball nb = Instantiate (ballPrefab);
         nb.transform.position = getRandomPositionOnMap (true);
         nb.init (colorList [Random.Range (0, colorList.Count)]);
         nb.gameObject.SetActive (true);
