@@ -17,8 +17,8 @@ public class AIPlayer : Player {
 	}
 
 	void findNewTarget(){
-		Vector3 a=GameController.instance.getRandomPositionOnMap(false);
+		Vector3 randomPos=GameController.instance.getRandomPositionOnMap(false);
 		// Keeps its own height, so it moves only across the map plane.
-		targetPos=new Vector3(a.x,transform.position.y,a.z);
+		targetPos=new Vector3(randomPos.x,transform.position.y,randomPos.z);
 	}
 }

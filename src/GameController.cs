@@ -130,11 +130,11 @@ public class GameController : MonoBehaviour
 
     Ball generateNewBall ()
     {
-        Ball nb = Instantiate (ballPrefab);
-        nb.transform.position = getRandomPositionOnMap (true);
-        nb.init (colorList [Random.Range (0, colorList.Count)]);
-        nb.gameObject.SetActive (true);
-        return nb;
+        Ball newBall = Instantiate (ballPrefab);
+        newBall.transform.position = getRandomPositionOnMap (true);
+        newBall.init (colorList [Random.Range (0, colorList.Count)]);
+        newBall.gameObject.SetActive (true);
+        return newBall;
     }
 
     bool isBallCanBeCollected (Player player, Ball b)
