@@ -10,9 +10,9 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test builds the example's scene and runs it through the engine stand-in's frames.
-public class JobTests {
+public class GameTests {
 	readonly StringWriter log = new();
-	public JobTests() => Console.SetOut(log);
+	public GameTests() => Console.SetOut(log);
 
 	static void Run(string line) => Program.Run(line);
 	static void Wait(float seconds) => Run("wait " + seconds);
